@@ -1,0 +1,23 @@
+using UnityEngine;
+using System.Security.Principal;
+using UnityEngine;
+
+public class ButtonMessage : MonoBehaviour, EventListener {
+	
+	public Transform target;
+	public SendMessageOptions options;
+	public string message;
+	
+	public void OnEvent()
+	{
+		// The Unity bool conversion also treats a destroyed target as missing.
+		if ((bool)target)
+		{
+			target.SendMessage(message, options);
+		}
+		else
+		{
+			Debug.Log("Btn: " + transform.name + " nie ma podpiętego targetu dla SendMessage");
+		}
+	}
+}
