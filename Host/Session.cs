@@ -17,6 +17,8 @@ public class Session {
 		Scenes.Register();
 		EngineHost.SetScreen(width, height);
 		Application.LoadLevel(scene);
+		// The first scene loads at the end of the first frame; Loader picks the menu on the next.
+		EngineHost.Frame();
 		EngineHost.Frame();
 	}
 

@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable {
 	protected GameTest() {
 		File.Delete(prefs);
 		EngineHost.PrefsPath = prefs;
+		EngineHost.Reset();
 		Console.SetError(log);
 	}
 
@@ -46,11 +47,15 @@ public abstract class GameTest : IDisposable {
 	}
 
 	protected void Click(string path) {
-		session.Click(path.Contains("/") ? path : "Camera/UI/" + path);
+		session.Click(Full(path));
 	}
 
 	protected static GameObject Find(string path) {
-		return Session.Find(path.StartsWith("Camera/") || path.StartsWith("Mapa") ? path : "Camera/UI/" + path);
+		return Session.Find(Full(path));
+	}
+
+	static string Full(string path) {
+		return path.StartsWith("Camera/") || path.StartsWith("Mapa") ? path : "Camera/UI/" + path;
 	}
 
 	protected static bool Shown(string panel) {

@@ -50,6 +50,7 @@ public class Play : IGame
 			// The removed booster goes back into the bag via its ID, so currentBooster[0] must
 			// still hold the item placed in this slot.
 			ScrollController.currentItem[GameManager.currentBooster[0].ID].inBag += 1;
+			GameManager.currentBooster[0] = null;
             item[0].sprite = null;
 			ScrollController.RefreshItem();
         }
@@ -59,6 +60,7 @@ public class Play : IGame
         if (item[1].sprite != null)
         {
 			ScrollController.currentItem[GameManager.currentBooster[1].ID].inBag += 1;
+			GameManager.currentBooster[1] = null;
             item[1].sprite = null;
 			ScrollController.RefreshItem();
         }
@@ -68,6 +70,7 @@ public class Play : IGame
         if (item[2].sprite != null)
         {
 			ScrollController.currentItem[GameManager.currentBooster[2].ID].inBag += 1;
+			GameManager.currentBooster[2] = null;
             item[2].sprite = null;
 			ScrollController.RefreshItem();
         }

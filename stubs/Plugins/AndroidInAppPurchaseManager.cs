@@ -36,10 +36,13 @@ public class AndroidInAppPurchaseManager {
 		Debug.Log("Store stand-in: no store to connect to");
 	}
 
+	/// <summary>
+	/// Connects with these prices; null disconnects again.
+	/// </summary>
 	public void ConnectForTest(Dictionary<string, string> testPrices) {
 		prices = testPrices;
-		isConnected = true;
-		if(OnConnected != null) {
+		isConnected = testPrices != null;
+		if(isConnected && OnConnected != null) {
 			OnConnected();
 		}
 	}
