@@ -85,7 +85,6 @@ public class Score : IGame
     /// </summary>
 	public void OnPlay()
 	{
-		GameManager.isPaused = false;
 		// Re-enables the colliders that OnShow turned off on the Game screen.
 		UIManager.Get ("Game").SendMessage ("SetCols",true);
 		UIManager.Set("Game",false);
@@ -101,7 +100,6 @@ public class Score : IGame
     /// </summary>
 	public void OnShop()
 	{
-		GameManager.isPaused = false;
 		UIManager.Get ("Game").SendMessage ("SetCols",true);
 		UIManager.Set("Game",false);
 		UIManager.Set("Score",false);
@@ -115,7 +113,6 @@ public class Score : IGame
     /// </summary>
 	public void OnMenu()
 	{
-		GameManager.isPaused = false;
 		UIManager.Get ("Game").SendMessage ("SetCols",true);
 		UIManager.Set("Game",false);
 		UIManager.Set("Score",false);
