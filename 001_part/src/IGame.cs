@@ -13,39 +13,26 @@ public class IGame : MonoBehaviour {
 	private Collider2D[] cols;
 
 	public GameManager GameManager {
-		get {
-			if(gameManager == null) {
-				gameManager = (GameManager)FindObjectOfType(typeof(GameManager));
-			}
-			return gameManager;
-		}
+		get { return Lookup(ref gameManager); }
 	}
 
 	public UIManager UIManager {
-		get {
-			if(uiManager == null) {
-				uiManager = (UIManager)FindObjectOfType(typeof(UIManager));
-			}
-			return uiManager;
-		}
+		get { return Lookup(ref uiManager); }
 	}
 
 	public SpecialManager SpecialManager {
-		get {
-			if(specialManager == null) {
-				specialManager = (SpecialManager)FindObjectOfType(typeof(SpecialManager));
-			}
-			return specialManager;
-		}
+		get { return Lookup(ref specialManager); }
 	}
 
 	public Loader Loader {
-		get {
-			if(loader == null) {
-				loader = (Loader)FindObjectOfType(typeof(Loader));
-			}
-			return loader;
+		get { return Lookup(ref loader); }
+	}
+
+	T Lookup<T>(ref T found) where T : Object {
+		if(found == null) {
+			found = (T)FindObjectOfType(typeof(T));
 		}
+		return found;
 	}
 
 	/// <summary>

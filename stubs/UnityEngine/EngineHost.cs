@@ -54,7 +54,6 @@ namespace UnityEngine {
 			Acceleration = Vector3.zero;
 			QuitRequested = false;
 			Physics2D.ResetState();
-			Resources.cache.Clear();
 			PlayerPrefs.Load();
 		}
 
@@ -64,18 +63,6 @@ namespace UnityEngine {
 					if (go.InScene && go.transform.parent == null) yield return go;
 				}
 			}
-		}
-
-		// A scene object by its path "Root/child/grandchild", inactive ones included.
-		public static GameObject FindPath(string path) {
-			string[] parts = path.Split('/');
-			foreach (GameObject root in Roots) {
-				if (root.name != parts[0]) continue;
-				Transform t = root.transform;
-				for (int i = 1; i < parts.Length && t != null; i++) t = t.Child(parts[i], true);
-				if (t != null) return t.gameObject;
-			}
-			return null;
 		}
 
 		public static Component ColliderOf(GameObject go) {

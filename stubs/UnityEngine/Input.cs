@@ -67,7 +67,7 @@ namespace UnityEngine {
 			foreach (string line in File.ReadAllLines(loadedFrom)) {
 				int tab = line.LastIndexOf('\t');
 				int v;
-				if (tab > 0 && int.TryParse(line.Substring(tab + 1), out v)) values[Unescape(line.Substring(0, tab))] = v;
+				if (tab > 0 && int.TryParse(line.Substring(tab + 1), out v)) values[line.Substring(0, tab)] = v;
 			}
 		}
 
@@ -76,19 +76,6 @@ namespace UnityEngine {
 				if (values == null || loadedFrom != EngineHost.PrefsPath) Load();
 				return values;
 			}
-		}
-
-		static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-
-		static string Unescape(string s) {
-			var sb = new System.Text.StringBuilder();
-			for (int i = 0; i < s.Length; i++) {
-				if (s[i] == '\\' && i + 1 < s.Length) {
-					char c = s[++i];
-					sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-				} else sb.Append(s[i]);
-			}
-			return sb.ToString();
 		}
 
 		public static int GetInt(string key) { return GetInt(key, 0); }
@@ -103,41 +90,18 @@ namespace UnityEngine {
 			Save();
 		}
 
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
 		public static void Save() {
 			var lines = new List<string>();
-			foreach (var p in Values) lines.Add(Escape(p.Key) + "\t" + p.Value);
+			foreach (var p in Values) lines.Add(p.Key + "\t" + p.Value);
 			File.WriteAllLines(EngineHost.PrefsPath, lines);
 		}
 	}
 
-	// Load gives the host's prefab of that name if there is one, else a blank placeholder of the
-	// asked type named by the path (the same one for repeated loads).
+	// Load gives a blank placeholder of the asked type, named by the path.
 	public static class Resources {
-		internal static Dictionary<string, Object> cache = new Dictionary<string, Object>();
-
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-
 		public static Object Load(string path, Type type) {
-			string last = path.Substring(path.LastIndexOf('/') + 1);
-			foreach (GameObject prefab in Engine.prefabs) {
-				if (prefab.destroyed || (prefab.name != path && prefab.name != last)) continue;
-				if (type.IsAssignableFrom(typeof(GameObject))) return prefab;
-				if (typeof(Component).IsAssignableFrom(type) && prefab.GetComponent(type) != null) return prefab.GetComponent(type);
-			}
-			string key = type.FullName + ":" + path;
-			Object found;
-			if (cache.TryGetValue(key, out found) && found) return found;
-			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
-				GameObject go = EngineHost.Prefab(path);
-				found = type == typeof(GameObject) ? (Object)go : go.AddComponent(type);
-			} else {
-				found = (Object)Activator.CreateInstance(type, true);
-				found.name = path;
-			}
-			cache[key] = found;
+			Object found = (Object)Activator.CreateInstance(type, true);
+			found.name = path;
 			return found;
 		}
 
@@ -147,7 +111,6 @@ namespace UnityEngine {
 	// Unity's log is not the screen: everything goes to standard error.
 	public static class Debug {
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
 	}
 

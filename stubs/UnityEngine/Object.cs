@@ -27,7 +27,6 @@ namespace UnityEngine {
 		internal virtual string GetName() { return objName; }
 		internal virtual void SetName(string value) { objName = value; }
 
-		public int GetInstanceID() { return id; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
 
