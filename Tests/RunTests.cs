@@ -114,7 +114,7 @@ public class RunTests : GameTest {
 			Assert.Equal("17", TextOf("Score/TotalText"));
 			Assert.True(Shown("Score/bonus_txt"));
 			Assert.Equal(17, PlayerPrefs.GetInt("Highscore"));
-			Assert.Equal(50, PlayerPrefs.GetInt("Coins"));
+			Assert.Equal(267, PlayerPrefs.GetInt("Coins"));
 			Assert.Equal(267, GM.Coins);
 			Click("Score/" + screens[i] + "Btn");
 			Assert.True(Shown("Loading"));
@@ -125,6 +125,9 @@ public class RunTests : GameTest {
 		}
 		Assert.Equal(new int[] { 267, 267, 267 }, coins);
 		Assert.Equal(new int[] { 1, 1, 1 }, ads);
+		StartMenu();
+		Click("Menu/ShopBtn");
+		Assert.Equal("267", TextOf("Shop/CoinsText"));
 	}
 
 	[Fact]

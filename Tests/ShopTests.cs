@@ -227,12 +227,14 @@ public class ShopTests : GameTest {
 		Click("BuyItem/ExitBtn");
 		Click("Shop/tabButton2");
 		Buy(1);
+		Assert.Equal("70", TextOf("Shop/CoinsText"));
 		StartMenu();
 		Click("Menu/PlayBtn");
 		Assert.Equal("1", TextOf(Boosters + "5/DescText"));
 		Assert.Equal("0", TextOf(Boosters + "4/DescText"));
 		Click("Play/BackBtn");
 		Click("Menu/ShopBtn");
+		Assert.Equal("70", TextOf("Shop/CoinsText"));
 		Click("Shop/tabButton2");
 		Assert.Equal("bought", SpriteOf(List + "1/price"));
 		Assert.Equal("price_2000", SpriteOf(List + "2/price"));

@@ -59,6 +59,7 @@ public class BuyItem : IGame {
 				if(currentItem.inBag < 99)
 				{
 					GameManager.Coins -= currentItem.Cost;
+					GameManager.Save("Coins", GameManager.Coins);
 				
 					if(isBooster) {
 						currentItem.inBag++;

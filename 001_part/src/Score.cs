@@ -33,9 +33,6 @@ public class Score : IGame
     /// </summary>
 	public void OnShow()
 	{
-		// Coins are saved before this run's score is added, so the reward below exists only in
-		// memory until the next save.
-		GameManager.Save("Coins",GameManager.Coins);
 		UIManager.Get ("Game").SendMessage ("SetCols",false,SendMessageOptions.DontRequireReceiver);
 		GameManager.isPaused = true;
 
@@ -54,6 +51,7 @@ public class Score : IGame
 			bonus_txt.gameObject.SetActive(false);
 
 		GameManager.Coins += s;//cộng điển vào số điểm có
+		GameManager.Save("Coins",GameManager.Coins);
 		Refresh();
 
 		// The ad is deferred to the next OnGUI call and shown only once per display.
