@@ -21,6 +21,8 @@ public static class Program {
 		if(args.Length > next) {
 			scene = args[next];
 		}
+		// The engine seeds its random numbers anew at each start.
+		UnityEngine.Random.seed = Environment.TickCount;
 		Session session = new Session(width, height, scene);
 		string line;
 		while((line = Console.ReadLine()) != null && session.Run(line)) {

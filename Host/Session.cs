@@ -12,6 +12,9 @@ public class Session {
 
 	public const float FramesPerSecond = 60;
 
+	// The sound effects that a show has listed already.
+	readonly HashSet<GameObject> listedSounds = new HashSet<GameObject>(ReferenceEqualityComparer.Instance);
+
 	public Session(int width, int height, string scene) {
 		EngineHost.Reset();
 		Scenes.Register();
@@ -170,7 +173,8 @@ public class Session {
 	}
 
 	/// <summary>
-	/// The screen: each shown panel with its texts and sprites, the music and the level.
+	/// The screen: each shown panel with its texts and sprites and its list's scroll, the music, the
+	/// sounds started since the last show, and the level: the ninja and the platforms in view.
 	/// </summary>
 	public string Show() {
 		StringBuilder screen = new StringBuilder();
@@ -185,6 +189,10 @@ public class Session {
 				if(panel.gameObject.activeSelf) {
 					screen.AppendLine("panel " + panel.name);
 					Describe(panel, panel.name, screen);
+					Transform list = panel.Find("Scroll/Container");
+					if(list != null) {
+						screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "  {0}/Scroll/Container y {1:0.00}", panel.name, list.localPosition.y));
+					}
 				}
 			}
 		}
@@ -194,14 +202,68 @@ public class Session {
 			bool heard = source.isPlaying && !source.mute;
 			screen.AppendLine("music " + (heard ? "heard: " + source.clip.name : "silent"));
 		}
+		List<string> sounds = new List<string>();
+		foreach(GameObject root in EngineHost.Roots) {
+			if(root.name.EndsWith("(Clone)") && root.GetComponent<AudioSource>() != null && listedSounds.Add(root)) {
+				sounds.Add(root.name.Replace("(Clone)", ""));
+			}
+		}
+		if(sounds.Count > 0) {
+			screen.AppendLine("sounds " + string.Join(", ", sounds));
+		}
 		NinjaController ninja = (NinjaController)UnityEngine.Object.FindObjectOfType(typeof(NinjaController));
 		GameManager game = (GameManager)UnityEngine.Object.FindObjectOfType(typeof(GameManager));
 		if(ninja != null) {
 			Vector3 position = ninja.transform.position;
-			screen.AppendLine(string.Format(CultureInfo.InvariantCulture, "ninja x {0:0.00} y {1:0.00}, camera y {2:0.00}, meters {3}, coins {4}",
+			screen.Append(string.Format(CultureInfo.InvariantCulture, "ninja x {0:0.00} y {1:0.00}, camera y {2:0.00}, meters {3}, coins {4}",
 				position.x, position.y, Camera.main.transform.position.y, game.CurrentMeters, game.CurrentCoins));
+			if(ninja.transform.localScale.x < 0) {
+				screen.Append(", facing left");
+			}
+			AnimatorStateInfo state = ninja.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0);
+			foreach(string name in new string[] { "Jump", "End", "Strike", "Die" }) {
+				if(state.IsName(name)) {
+					screen.Append(", " + name);
+				}
+			}
+			screen.AppendLine(ninja.TrailTemp != null ? ", rice trail" : "");
+			Platforms(ninja.transform.parent.Find("Platform"), screen);
 		}
 		return screen.ToString();
+	}
+
+	/// <summary>
+	/// The platforms in the camera's view and the next one below and above it, lowest first, with
+	/// what stands on them.
+	/// </summary>
+	static void Platforms(Transform pivot, StringBuilder screen) {
+		Camera camera = Camera.main;
+		List<Transform> platforms = new List<Transform>(Children(pivot));
+		platforms.Sort((a, b) => a.position.y.CompareTo(b.position.y));
+		for(int i = 0; i < platforms.Count; i++) {
+			Transform platform = platforms[i];
+			Vector3 position = platform.position;
+			if(i + 1 < platforms.Count && platforms[i + 1].position.y < camera.transform.position.y - camera.orthographicSize) {
+				continue;
+			}
+			screen.Append(string.Format(CultureInfo.InvariantCulture, "platform x {0:0.00} y {1:0.00}", position.x, position.y));
+			foreach(Transform child in Children(platform)) {
+				if(child.GetComponent<Enemy>() != null && !child.GetComponent<Animation>().isPlaying) {
+					screen.Append(" " + child.name + " frozen");
+				}
+				else if(child.name != "Pivot") {
+					screen.Append(" " + child.name);
+				}
+			}
+			float width = platform.Find("Pivot").localScale.x;
+			if(width != 1) {
+				screen.Append(string.Format(CultureInfo.InvariantCulture, " narrow {0:0.00}", width));
+			}
+			screen.AppendLine(platform.GetComponent<Animation>().isPlaying ? " moving" : "");
+			if(position.y > camera.transform.position.y + camera.orthographicSize) {
+				break;
+			}
+		}
 	}
 
 	static void Describe(Transform parent, string path, StringBuilder screen) {
