@@ -31,7 +31,7 @@ public class BasicButton : IGame {
 		// A sprite-backed button without a 3D BoxCollider gets a fresh BoxCollider2D sized to the
 		// sprite, unless SpecialCollider keeps a custom one.
 		if (spriteRenderer.sprite != null
-			&& !(bool)GetComponent<BoxCollider>()
+			&& !GetComponent<BoxCollider>()
             && !SpecialCollider)
 		{
 			Destroy(gameObject.collider2D);

@@ -1,6 +1,4 @@
 using UnityEngine;
-using System.Security.Principal;
-using UnityEngine;
 
 public class ButtonMessage : MonoBehaviour, EventListener {
 	
@@ -11,7 +9,7 @@ public class ButtonMessage : MonoBehaviour, EventListener {
 	public void OnEvent()
 	{
 		// The Unity bool conversion also treats a destroyed target as missing.
-		if ((bool)target)
+		if (target)
 		{
 			target.SendMessage(message, options);
 		}

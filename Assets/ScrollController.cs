@@ -53,7 +53,7 @@ public class ScrollController : IGame
         
         for (int i = 0; i < items.Count; i++)
         {
-            ScrollItemWorld item = items[i] as ScrollItemWorld;
+            ScrollItemWorld item = items[i];
             if (i < currentItem.Length)
             {
                 Item scrollItem = currentItem[i];
@@ -85,7 +85,7 @@ public class ScrollController : IGame
     {
         for (int i = 0; i < items.Count; i++)
         {
-            ScrollItemWorld item = items[i] as ScrollItemWorld;
+            ScrollItemWorld item = items[i];
             if (i < currentItem.Length)
             {
                 Item scrollItem = currentItem[i];

@@ -57,7 +57,7 @@ public class ScrollController2 : IGame
         
         for (int i = 0; i < items.Count; i++)
         {
-            ScrollItemBooster item = items[i] as ScrollItemBooster;
+            ScrollItemBooster item = items[i];
             if (i < currentItem.Length)
             {
                 Item scrollItem = currentItem[i];
@@ -84,7 +84,7 @@ public class ScrollController2 : IGame
     {
         for (int i = 0; i < items.Count; i++)
         {
-            ScrollItemBooster item = items[i] as ScrollItemBooster;
+            ScrollItemBooster item = items[i];
             if (i < currentItem.Length)
             {
                 Item scrollItem = currentItem[i];
