@@ -13,11 +13,10 @@ public class Loader : MonoBehaviour {
         // Aspect ratio ×100, floored. For 768x1024, 0.75 becomes 75. The exact matches (78, 62,
         // 60, 58) are checked around the ranges, so order matters: 78 must come before the ≥75
         // test.
-        float aspect = (float)width / (float)height;
+        float aspect = (float)width / height;
         aspect *= 100;
         aspect = (float)Math.Floor(aspect);
-        int awdaw = (int) aspect;
-        Debug.Log(awdaw);
+        Debug.Log((int) aspect);
         if (aspect == 78)
         {
             name = "Retinav2";

@@ -356,8 +356,7 @@ public class NinjaController : IGame
         // Only one trail is attached at a time.
         if (TrailTemp == null)
         {
-            GameObject gObj = (GameObject)Instantiate(TrailGO, transform.position, transform.rotation);
-            TrailTemp = gObj;
+            TrailTemp = (GameObject)Instantiate(TrailGO, transform.position, transform.rotation);
             TrailTemp.transform.parent = transform;
         }
         if (SpecialManager.FasterThanLightening)
@@ -445,8 +444,7 @@ public class NinjaController : IGame
                 TrailTemp.transform.parent = GameManager.Map.transform;
                 TrailTemp = null;
             }
-            GameObject gObj = (GameObject)Instantiate(TrailGO, transform.position, transform.rotation);
-            TrailTemp = gObj;
+            TrailTemp = (GameObject)Instantiate(TrailGO, transform.position, transform.rotation);
             TrailTemp.transform.parent = transform;
         }
         // The guard makes repeated AttackFinish messages give only one rebound.
@@ -563,8 +561,7 @@ public class NinjaController : IGame
                         TrailTemp.transform.parent = GameManager.Map.transform;
                         TrailTemp = null;
                     }
-                    GameObject gObj = (GameObject)Instantiate(TrailGO, transform.position, transform.rotation);
-                    TrailTemp = gObj;
+                    TrailTemp = (GameObject)Instantiate(TrailGO, transform.position, transform.rotation);
                     TrailTemp.transform.parent = transform;
                 }
                 isLanding = false;

@@ -45,11 +45,8 @@ public class Options : IGame {
 		UIManager.Set("Options", false);
 		UIManager.Set("Menu", true);
 
-		int tempMusic = GameManager.isMusic ? 1 : 0;
-		int tempSound = GameManager.isSound ? 1 : 0;
-		
-		GameManager.Save("Music", tempMusic);
-		GameManager.Save("Sound", tempSound);
+		GameManager.Save("Music", GameManager.isMusic ? 1 : 0);
+		GameManager.Save("Sound", GameManager.isSound ? 1 : 0);
 
 	}
 

@@ -67,11 +67,8 @@ public class Pause : IGame {
 		UIManager.Get("Loading").SendMessage("Set", LoadingState.Menu);
 		UIManager.Destroy("Pause");
 
-		int tempMusic = GameManager.isMusic ? 1 : 0;
-		int tempSound = GameManager.isSound ? 1 : 0;
-		
-		GameManager.Save("Music", tempMusic);
-		GameManager.Save("Sound", tempSound);
+		GameManager.Save("Music", GameManager.isMusic ? 1 : 0);
+		GameManager.Save("Sound", GameManager.isSound ? 1 : 0);
 		
 	}
 

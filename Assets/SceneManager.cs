@@ -212,8 +212,7 @@ public class SceneManager : MonoBehaviour {
 				
 				
 				// Indices 8 and 9 out of 0..9 give a 20% chance the new platform moves.
-				int test = Random.Range(0,10);
-				if(test>=8) {
+				if(Random.Range(0,10)>=8) {
 					plat.SendMessage("StartMove", GameManager.CurrentMeters, SendMessageOptions.DontRequireReceiver);
 				}
 

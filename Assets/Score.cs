@@ -75,8 +75,7 @@ public class Score : IGame
 		MoneyText.text = GameManager.CurrentCoins.ToString();
 		MetersText.text = GameManager.CurrentMeters.ToString();
 		// Repeats the score formula from OnShow without the bonus, so both must change together.
-		int da = (int)Mathf.Floor (GameManager.CurrentMeters / 4);
-		TotalText.text = (da + GameManager.CurrentCoins).ToString();
+		TotalText.text = ((int)Mathf.Floor (GameManager.CurrentMeters / 4) + GameManager.CurrentCoins).ToString();
 	}
     /// <summary>
     /// Called when play button clicked
