@@ -32,7 +32,7 @@ public class NinjaController : IGame
     private bool isBlock, isJumpAfterAttack;
     private float maxSpeed;
     private Vector2 vel;
-    private bool issettr;
+    private bool isVelocityStored;
     private Vector3 lastCameraPos;
 
     private bool canJump;
@@ -116,15 +116,15 @@ public class NinjaController : IGame
         {
             // The velocity is stored once on entering pause, because a kinematic body keeps none.
             // It is put back on the first unpaused frame.
-            if (GameManager.isPaused && !issettr)
+            if (GameManager.isPaused && !isVelocityStored)
             {
-                issettr = true;
+                isVelocityStored = true;
                 vel = transform.rigidbody2D.velocity;
             }
             transform.rigidbody2D.isKinematic = GameManager.isPaused;
-            if (!GameManager.isPaused && issettr)
+            if (!GameManager.isPaused && isVelocityStored)
             {
-                issettr = false;
+                isVelocityStored = false;
                 transform.rigidbody2D.velocity = vel;
             }
         }

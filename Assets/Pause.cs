@@ -9,7 +9,6 @@ public class Pause : IGame {
 	private Transform MusicDisactiveBtn;
 	private Transform SoundActiveBtn;
 	private Transform SoundDisactiveBtn;
-	private float ts;
 	
 	public override void Awake () {
 		base.Awake();

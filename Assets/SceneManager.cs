@@ -25,7 +25,6 @@ public class SceneManager : MonoBehaviour {
 	private int backgroundsMultiplier = 1;
 	private int platformsMultiplier = 1;
 	private float backgroundsDeleteArea = float.PositiveInfinity;
-	private int PlatformRand;
 	
 	private GameManager GameManager;
 
@@ -103,20 +102,20 @@ public class SceneManager : MonoBehaviour {
 
 
 		int Ran1 = Random.Range(0, 100);
-		int Limit1 = 72;
-		int Limit2 = 95;
+		int EnemyLimit = 72;
+		int SuperMoneyLimit = 95;
 		if(GameManager.CurrentMeters < 200) {
 			EnemyCount = 0;
 		}
 		// Past 150 m enemies need Ran1 above 60 instead of 72; from 300 m above 50, and super
 		// money above 80 instead of 95.
 		if(GameManager.CurrentMeters > 150) {
-			Limit1 = 60;
-			Limit2 = 90;
+			EnemyLimit = 60;
+			SuperMoneyLimit = 90;
 		}
 		if(GameManager.CurrentMeters >= 300) {
-			Limit2 = 80;
-			Limit1 = 50;
+			SuperMoneyLimit = 80;
+			EnemyLimit = 50;
 			EnemyCount = 1;
 		}
 		if(GameManager.CurrentMeters > 400) {
@@ -127,7 +126,7 @@ public class SceneManager : MonoBehaviour {
 			Ran1 = 13;
 			SetRice = false;
 		}
-		else if(Ran1 > Limit1 && Enemy <= EnemyCount) {
+		else if(Ran1 > EnemyLimit && Enemy <= EnemyCount) {
 			Ran1 = Random.Range(4,12);
 			Enemy += 1;
 		}
@@ -135,7 +134,7 @@ public class SceneManager : MonoBehaviour {
 			Ran1 = Random.Range(0, 100);
 			// SuperMoney allows at most two super money spawns in a row; a plain platform resets
 			// the count.
-			if(Ran1 > Limit2 && SuperMoney <= 1) {
+			if(Ran1 > SuperMoneyLimit && SuperMoney <= 1) {
 				if(GameManager.CurrentMeters < 300) {
 					Ran1 = 14;
 				}
@@ -221,27 +220,27 @@ public class SceneManager : MonoBehaviour {
 				// from the last platform with the x jitter dropped.
 				if(GameManager.CurrentMeters > 300) {
 					platformDiffrence = 6.5f;
-					var pivo = platforms[platforms.Count - 1].transform.localPosition;
-					pivo.x = 0;
-					pivo.y += platformDiffrence;
-					pivo.z = 0;
-					plat.transform.localPosition = pivo + Vector3.left * Random.Range(-2.5f, 2.5f);
+					var nextPosition = platforms[platforms.Count - 1].transform.localPosition;
+					nextPosition.x = 0;
+					nextPosition.y += platformDiffrence;
+					nextPosition.z = 0;
+					plat.transform.localPosition = nextPosition + Vector3.left * Random.Range(-2.5f, 2.5f);
 				}
 				else if(GameManager.CurrentMeters > 150) {
 					platformDiffrence = 5.75f;
-					var pivo = platforms[platforms.Count - 1].transform.localPosition;
-					pivo.x = 0;
-					pivo.y += platformDiffrence;
-					pivo.z = 0;
-					plat.transform.localPosition = pivo + Vector3.left * Random.Range(-2.5f, 2.5f);
+					var nextPosition = platforms[platforms.Count - 1].transform.localPosition;
+					nextPosition.x = 0;
+					nextPosition.y += platformDiffrence;
+					nextPosition.z = 0;
+					plat.transform.localPosition = nextPosition + Vector3.left * Random.Range(-2.5f, 2.5f);
 				}
 				else {
 					platformDiffrence = 5.0f;
-					var pivo = platforms[platforms.Count - 1].transform.localPosition;
-					pivo.x = 0;
-					pivo.y += platformDiffrence;
-					pivo.z = 0;
-					plat.transform.localPosition = pivo + Vector3.left * Random.Range(-2.5f, 2.5f);
+					var nextPosition = platforms[platforms.Count - 1].transform.localPosition;
+					nextPosition.x = 0;
+					nextPosition.y += platformDiffrence;
+					nextPosition.z = 0;
+					plat.transform.localPosition = nextPosition + Vector3.left * Random.Range(-2.5f, 2.5f);
 				}
 				
 				
