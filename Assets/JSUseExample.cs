@@ -1,5 +1,7 @@
-[global::System.Serializable]
-public class JSUseExample : global::UnityEngine.MonoBehaviour
+using UnityEngine;
+
+[System.Serializable]
+public class JSUseExample : MonoBehaviour
 {
     public JSUseExample()
     {
@@ -12,7 +14,7 @@ public class JSUseExample : global::UnityEngine.MonoBehaviour
     
     public virtual void OnGUI()
     {
-        if (global::UnityEngine.GUI.Button(new global::UnityEngine.Rect((int)(10), (int)(70), (int)(200), (int)(70)), "Click"))
+        if (GUI.Button(new Rect(10, 70, 200, 70), "Click"))
         {
             // SendMessage looks the method up by this exact string name on every component of this
             // object; with no receiver Unity logs an error, so spelling must match the receiver.
@@ -25,12 +27,12 @@ public class JSUseExample : global::UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void PlayerConnectd()
     {
-        global::UnityEngine.Debug.Log("Player Connected Event received");
+        Debug.Log("Player Connected Event received");
     }
     
     public virtual void PlayerDisconected()
     {
-        global::UnityEngine.Debug.Log("Player Disconected Event received");
+        Debug.Log("Player Disconected Event received");
     }
     
     public virtual void Main()

@@ -1,8 +1,10 @@
+using UnityEngine;
+
 /// <summary>
 /// Every Unity message method here is empty, so attaching this component adds no behaviour.
 /// </summary>
-[global::System.Serializable]
-public class Trim : global::UnityEngine.MonoBehaviour
+[System.Serializable]
+public class Trim : MonoBehaviour
 {
     public Trim()
     {
