@@ -11,7 +11,7 @@ public class Shop : IGame
 	public GameObject ClickSound;
 
     /// <summary>
-    /// Current shopp state
+    /// Current shop state
     /// </summary>
     public ShopState ShopState;
 

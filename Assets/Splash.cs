@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Splach screen manager
+/// Splash screen manager
 /// </summary>
 public class Splash : IGame
 {
